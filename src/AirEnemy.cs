@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Air enemies change speed sign together with facing.
+/// </summary>
+public abstract class AirEnemy : Enemy{
+	protected override void setDir (bool right)
+	{
+		if (_right != right) {
+			base.setDir (right);
+			_speed.x = right ? Speed : -Speed;
+		}
+	}
+}
