@@ -50,7 +50,7 @@ public class BladeBall : PauseableObject
 	{
 		base.onGameState (state);
 		
-		if(state == GameState.Restart)
+		if(state == GameState.Reset)
 		{
 			// A synced ball that is off screen keeps its state, since it recomputes its phase on
 			// entering the far area anyway.

@@ -71,7 +71,7 @@ public class BurningStone : PauseableObject, IEnableObject
 	{
 		base.onGameState (state);
 		
-		if(state == GameState.Restart && _activatedOnce)
+		if(state == GameState.Reset && _activatedOnce)
 		{
 			resetMe();
 		}

@@ -51,7 +51,7 @@ public class Cannon : PauseableObject
 	public override void onGameState (GameState state)
 	{
 		base.onGameState (state);
-		if(state == GameState.Restart && _activatedOnce)
+		if(state == GameState.Reset && _activatedOnce)
 		{
 			reset();
 		}

@@ -31,7 +31,7 @@ public class Cannonball : Fish
 	{
 		base.onGameState (state);
 		
-		if(state == GameState.Restart && !Free)
+		if(state == GameState.Reset && !Free)
 		{
 			resetMe();
 		}

@@ -47,7 +47,7 @@ public class DragonFireBall : Fish {
 	public override void onGameState(GameState state)
 	{
 		base.onGameState (state);
-		if (state == GameState.LevelStart) {
+		if (state == GameState.Reset) {
 			// Only a fireball still in use has a sound to stop; an already freed one keeps its
 			// index untouched.
 			if(!Free){

@@ -81,7 +81,7 @@ public class EmperorBoss : PauseableObject {
 	public override void onGameState(GameState state)
 	{
 		base.onGameState (state);
-		if (state == GameState.LevelStart) {
+		if (state == GameState.Reset) {
 			resetMe();
 		}
 	}

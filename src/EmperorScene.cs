@@ -62,7 +62,7 @@ public class EmperorScene : MonoBehaviour, IEnableObject {
 	
 	public void onGameState(GameState state)
 	{
-		if (state == GameState.Result) {
+		if (state == GameState.Reset) {
 			_battleStarted = false;
 			CameraController.Instance.FreezeX();
 			CameraController.Instance.StopFreezeY();

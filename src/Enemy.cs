@@ -66,7 +66,7 @@ public abstract class Enemy : PauseableObject {
 	public override void onGameState(GameState state)
 	{
 		base.onGameState (state);
-		if (state == GameState.LevelStart) {
+		if (state == GameState.Reset) {
 			if(_activatedOnce){
 				_activatedOnce = false;
 				ResetMe();

@@ -57,7 +57,7 @@ public class FallingObject : PauseableObject, IEnableObject
 	{
 		base.onGameState (state);
 		
-		if(state == GameState.Restart && _activatedOnce)
+		if(state == GameState.Reset && _activatedOnce)
 		{
 			resetMe();
 		}

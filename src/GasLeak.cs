@@ -54,7 +54,7 @@ public class GasLeak : PauseableObject
 	public override void onGameState (GameState state)
 	{
 		// Base handling is not called here, unlike the other hazards.
-		if(state == GameState.Restart && enabled)
+		if(state == GameState.Reset && enabled)
 		{
 			resetMe();
 		}

@@ -178,14 +178,14 @@ public class ItemScroller : UI_BaseClass
 	{
 		switch (mouseOrTouchEvent.type)
 		{
-		case MouseOrTouchType.Down:
+		case MouseOrTouchType.down:
 			this._touched = true;
 			// A press that catches a moving carousel only stops it. It cannot count as a tap.
 			this._canItemSelected = (this._moveSpeed == 0f);
 			this.stopMove();
 			this._firstTouchPosition = (this._lastTouchPosition = (this._lastTouchPosition2 = mouseOrTouchEvent.pos));
 			break;
-		case MouseOrTouchType.Move:
+		case MouseOrTouchType.drag:
 			if (this._touched)
 			{
 				// Only the drag component along the segment direction moves the row; sideways
@@ -243,8 +243,8 @@ public class ItemScroller : UI_BaseClass
 				this._canItemSelected = false;
 			}
 			break;
-		case MouseOrTouchType.Up:
-		case MouseOrTouchType.Canceled:
+		case MouseOrTouchType.up:
+		case MouseOrTouchType.remove:
 			// Velocity uses the position from two events back, so the last Move, which often
 			// repeats the Up position, does not zero the fling.
 			this._tFloat = Vector2.Dot(this._normalizedMoveDirVector, mouseOrTouchEvent.pos - this._lastTouchPosition2);

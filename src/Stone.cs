@@ -73,7 +73,7 @@ public class Stone : PauseableObject, IEnableObject {
 	public override void onGameState(GameState state)
 	{
 		base.onGameState(state);
-		if (state == GameState.Result && _activated) {
+		if (state == GameState.Reset && _activated) {
 			resetMe();
 		}
 	}

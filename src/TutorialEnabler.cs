@@ -34,7 +34,7 @@ public class TutorialEnabler : MonoBehaviour
 	#region - OnGameState -
 	private void onGameState(GameState state)
 	{
-		if (state == GameState.restart)
+		if (state == GameState.Reset)
 		{
 			TutorailTextMeshEffect.StopSizeChange(0);
 			TutorailTextMeshEffect.StopMove(_enablerPos);

@@ -26,7 +26,7 @@ public class WitchMagic : PauseableObject {
 	public override void onGameState(GameState state)
 	{
 		base.onGameState(state);
-		if (state == GameState.Result) {
+		if (state == GameState.Reset) {
 			resetMe();
 		}
 	}

@@ -100,7 +100,7 @@ public class WormBoss : PauseableObject
 		
 		switch (state)
 		{
-			case GameState.LEVEL_START:
+			case GameState.Reset:
 			{
 				resetMe();
 				break;

@@ -1,0 +1,9 @@
+public enum GameState
+{
+	InvisibleStart,
+	StartGame,
+	playing,
+	pause,
+	Reset,
+	Loading
+}

@@ -1,0 +1,4 @@
+public interface IEnableObject
+{
+	void SetEnable(bool isEnable);
+}

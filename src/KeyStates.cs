@@ -1,0 +1,5 @@
+public enum KeyStates
+{
+	none,
+	playing
+}

@@ -1,0 +1,7 @@
+public enum MouseOrTouchType
+{
+	down,
+	drag,
+	up,
+	remove
+}

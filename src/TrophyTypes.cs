@@ -1,0 +1,8 @@
+public enum TrophyTypes
+{
+	Time,
+	Coin,
+	Heart,
+	Diamond,
+	Puzzle
+}

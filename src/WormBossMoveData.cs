@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public struct WormBossMoveData
+{
+	public string MoveAnimName;
+	public Vector3 StartPos;
+}
