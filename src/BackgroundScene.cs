@@ -10,6 +10,7 @@ public class BackgroundScene : MonoBehaviour {
 	void Awake () {
 		// The last one to wake becomes Instance; it is never cleared when the object is destroyed.
 		_reference = this;
+		DontDestroyOnLoad(gameObject);
 	}
 
 	void Start () {

@@ -28,6 +28,7 @@ public class EmperorScene : MonoBehaviour, IEnableObject {
 
 	void Start () {
 		CoreManager.Instance.OnGameStateEvent += onGameState;
+		CameraTr = GameSceneManager.Instance.GameCameraTransform;
 		// Each world pixel narrower than 928 adds 0.2 to the size, e.g. a width of 848 gives
 		// CameraSize + 16.
 		CameraTr.camera.orthographicSize = CameraSize + .2f * (928 - CoreManager.Instance.WorldResolution.x);

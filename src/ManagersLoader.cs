@@ -11,6 +11,6 @@ public class ManagersLoader : MonoBehaviour
 	void Awake()
 	{
 		if(!MainManager.Instance)
-			Instantiate(ManagersPrefab);
+			DontDestroyOnLoad(Instantiate(ManagersPrefab));
 	}
 }

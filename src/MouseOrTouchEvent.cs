@@ -3,6 +3,6 @@ using UnityEngine;
 public class MouseOrTouchEvent
 {
 	public MouseOrTouchType type;
-	public Vector2 pos;
+	public Vector3 pos;
 	public int mouseOrTouchIndex;
 }

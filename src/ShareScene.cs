@@ -15,5 +15,6 @@ public class ShareScene : MonoBehaviour
     void Awake()
     {
         _reference = this;
+        DontDestroyOnLoad(gameObject);
     }
 }
