@@ -24,12 +24,12 @@ public class SpriteBase : SpriteRoot
 	public void SetAnimCompleteDelegate(AnimCompleteDelegate del) { _animComplete = del; }
 	public void SetAnimFrameDelegate(AnimFrameDelegate del) { _animFrame = del; }
 
-	// Plays the default animation.
+	// Plays the default animation, unless one was played before the sprite started.
 	public override void Start()
 	{
 		if (Started) return;
 		base.Start();
-		PlayAnim(defaultAnim);
+		if (_cur.name == null) PlayAnim(defaultAnim);
 	}
 
 	// Starts the animation from its first frame.
