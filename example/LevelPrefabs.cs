@@ -119,11 +119,6 @@ public static partial class LevelScenes
 		return go.transform;
 	}
 
-	// Runs as the scene wakes, after GameSceneManager has made the hero and the camera, to join references to them.
-	static void Link(System.Action join)
-	{
-		Comp<LayoutLink>(Obj("LayoutLink")).Join = join;
-	}
 
 	#endregion
 
@@ -269,16 +264,4 @@ public static partial class LevelScenes
 	}
 
 	#endregion
-}
-
-// Joins, as the scene wakes, the references that the layout cannot hold beforehand (objects that GameSceneManager
-// instantiates in its Awake); made after GameSceneManager in the layout, so it wakes after it.
-public class LayoutLink : MonoBehaviour
-{
-	public System.Action Join;
-
-	void Awake()
-	{
-		Join();
-	}
 }

@@ -271,14 +271,6 @@ public static partial class LevelScenes
 		EnablerAt("EmperorEnabler", a + 250, a + 850, sceneGo);
 		// The obstacle that first hurts him: the icicle over the middle shakes and falls while the hero is under it.
 		EnablerAt("MiddleIcicleEnabler", a + 518, a + 618, Icicles("MiddleIcicle", back, a + 568)[0].gameObject);
-		// The camera and its view area are made by GameSceneManager as it wakes.
-		Link(() =>
-		{
-			scene.CameraTr = GameSceneManager.Instance.GameCameraTransform;
-			foreach (BoxCollider box in scene.CameraTr.gameObject.GetComponentsInChildren<BoxCollider>())
-				if (box.CompareTag("ViewArea"))
-					scene.ViewAreaCollider = box;
-		});
 	}
 
 	static Collider StopTrigger(string name, float x)

@@ -29,6 +29,8 @@ public class EmperorScene : MonoBehaviour, IEnableObject {
 	void Start () {
 		CoreManager.Instance.OnGameStateEvent += onGameState;
 		CameraTr = GameSceneManager.Instance.GameCameraTransform;
+		foreach (BoxCollider box in CameraTr.gameObject.GetComponentsInChildren<BoxCollider>())
+			if (box.CompareTag(GameSceneManager.Instance.ViewAreaTag)) ViewAreaCollider = box;
 		// Each world pixel narrower than 928 adds 0.2 to the size, e.g. a width of 848 gives
 		// CameraSize + 16.
 		CameraTr.camera.orthographicSize = CameraSize + .2f * (928 - CoreManager.Instance.WorldResolution.x);
