@@ -54,6 +54,10 @@ public static partial class LevelScenes
 		Platform("Ground1", 900, 3000, GroundTop);
 		Platform("Ground2", 3600, 6500, GroundTop);
 
+		// Decorations behind the start: a pumpkin that fades in and out, a sun that spins.
+		Comp<Pumpkin>(Sprite(Obj("Pumpkin", null, new Vector3(1100, -160, 5)), 48, 48).gameObject).FadeDuration = 1;
+		Comp<RotateBy>(Sprite(Obj("Sun", null, new Vector3(1300, 200, 5)), 96, 96).gameObject).Speed = 45;
+
 		var tutorial = Obj("Tutorial", null, new Vector3(1450, -100, 0));
 		var tutorialEnabler = Obj("TutorialEnabler", tutorial.transform);
 		Box(tutorialEnabler, new Vector3(200, 400, 10));
@@ -216,6 +220,9 @@ public static partial class LevelScenes
 		var magicGo = Obstacle("WitchMagic", null, new Vector3(a + 568, 200, 0), 32, 32);
 		var magic = Comp<WitchMagic>(magicGo);
 		magic.MyParticle = Comp<ParticleSystem>(magicGo);
+		// The magic keeps following for one particle lifetime after it ends; that must be over before her next attack
+		// (2 s wait and 1.4 s flight after the 3 s magic), or the stale wait stops the next magic.
+		magic.MyParticle.startLifetime = 0.3f;
 		magic.Speed = 220;
 		magic.RotateSpeed = 2;
 		witch.MyWitchMagic = magic;
