@@ -71,13 +71,14 @@ public static partial class LevelScenes
 		return go;
 	}
 
-	// A wall the hero and the walkers stop at, with a platform on its top.
+	// A wall the hero and the walkers stop at, with a platform on its top, a unit above the wall: the hero's feet ray
+	// (at his feet, to the side) then passes over the wall while he stands there.
 	static void Block(string name, float x, float bottom, float width, float height)
 	{
 		var go = Obj(name, null, new Vector3(x, bottom + height / 2, 0));
 		Box(go, new Vector3(width, height, 10), "Block", BlockLayerId);
 		Sprite(go, width, height);
-		Box(Obj(name + "Top", go.transform, new Vector3(0, height / 2 - 8, 0)), new Vector3(width, 16, 10), "Platform", PlatformLayerId);
+		Box(Obj(name + "Top", go.transform, new Vector3(0, height / 2 - 7, 0)), new Vector3(width, 16, 10), "Platform", PlatformLayerId);
 	}
 
 	static Enabler EnablerAt(string name, float left, float right, params GameObject[] targets)

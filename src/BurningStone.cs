@@ -98,7 +98,7 @@ public class BurningStone : PauseableObject, IEnableObject
 	{
 		_speed-=_g*Time.deltaTime;
 		
-		_transform.Translate(0, _speed*Time.deltaTime, 0);
+		_transform.Translate(0, _speed*Time.deltaTime, 0, Space.World);
 		_transform.Rotate(0, 0, RotateSpeed*Time.deltaTime);
 	}
 	

@@ -66,7 +66,7 @@ public class GasLeak : PauseableObject
 		MyParticle.Stop();
 		MyParticle.Clear();
 		
-		enabled = false;
+		enabled = HitCollider.enabled = false;
 		
 		_gameObject.active = false;
 		_gameObject.active = true;

@@ -62,8 +62,12 @@ public class LevelGUI : MonoBehaviour
 	private void onGameState(GameState state)
 	{
 		// GameSceneManager and MainCharacter clear their figures on a restart without telling the HUD
+		// and the pause menu's restart button leaves the pause menu in
 		if (state == GameState.Reset)
+		{
 			resetHUD();
+			FadeManager.Instance.Fade(FadeGroups.pauseMenuOut);
+		}
 	}
 	
 	private void resetHUD()

@@ -28,7 +28,8 @@ public class PauseableObject : MonoBehaviour
 			_paused = true;
 			OnPauseResume(false);
 		}
-		else if (state == GameState.playing && _paused)
+		// A restart also ends a pause (the pause menu's restart button sends no playing state)
+		else if ((state == GameState.playing || state == GameState.Reset) && _paused)
 		{
 			_paused = false;
 			OnPauseResume(true);
