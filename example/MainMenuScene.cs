@@ -146,6 +146,12 @@ public static class MainMenuScene
 		Sprite(menu.EffectsCross, 60, 60);
 		menu.MusicCross = music.RelatedObject = Obj("MusicCross", music.transform, new Vector3(0, 0, -1));
 		Sprite(menu.MusicCross, 60, 60);
+		// A gear on the options panel: it grows as the panel comes in and spins as it leaves.
+		var gear = Obj("OptionsGear", options.transform, new Vector3(-205, -40, 0));
+		var grow = Comp<SpriteScaleToFade>(gear);
+		grow.Sprite = Sprite(gear, 100, 50);
+		grow.SpriteScaleToFadeDataArr = new[] { new SpriteScaleToFadeData { MyFadeGroup = FadeGroups.optionsMenuIn, EndSize = new Vector2(200, 80), Duration = 0.5f, Delay = 0.2f } };
+		Comp<RotateByFade>(gear).RotateByFadeDataArr = new[] { new RotateByFadeData { MyFadeGroup = FadeGroups.optionsMenuOut, Speed = 90, Duration = 1 } };
 
 		var social = Panel("SocialMenu", null, new Vector2(1400, 0), FadeGroups.socialMenuIn, FadeGroups.socialMenuOut);
 		Button("FacebookButton", social.transform, 70, -130, 16, 0, "Facebook");

@@ -239,7 +239,7 @@ public class MenuTests : GameTest
 	static void OpenControlEditor()
 	{
 		TapWait("OptionsButton");
-		TapWait("ControlEditorButton");
+		TapWait("ControlEditorButton", 1.6f);
 		AssertAt("ControlEditor", 0, 0);
 	}
 

@@ -303,15 +303,9 @@ public class PlayTests : GameTest
 		Assert.Equal(new Vector3(450, 230, 0), Local("AppStoreButton"));
 		Assert.Equal(new Vector3(-450, 1230, 0), Local("GunMenuButton"));
 
-		var go = new GameObject("FadeProbe");
-		var sprite = go.AddComponent<PackedSprite>();
-		sprite.width = 100;
-		sprite.height = 50;
-		go.AddComponent<RotateByFade>().RotateByFadeDataArr = new[] { new RotateByFadeData { MyFadeGroup = FadeGroups.optionsMenuOut, Speed = 90, Duration = 1 } };
-		var scale = go.AddComponent<SpriteScaleToFade>();
-		scale.Sprite = sprite;
-		scale.SpriteScaleToFadeDataArr = new[] { new SpriteScaleToFadeData { MyFadeGroup = FadeGroups.optionsMenuIn, EndSize = new Vector2(200, 80), Duration = 0.5f, Delay = 0.2f } };
-		Engine.Step();
+		// The options panel's gear grows in with it (SpriteScaleToFade) and spins out (RotateByFade).
+		GameObject go = Find("OptionsGear");
+		PackedSprite sprite = go.GetComponent<PackedSprite>();
 
 		Tap("OptionsButton");
 		Engine.RunSeconds(0.3f);
