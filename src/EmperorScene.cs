@@ -99,7 +99,7 @@ public class EmperorScene : MonoBehaviour, IEnableObject {
 	#region IEnableObject implementation
 	public void SetEnable (bool isEnable)
 	{
-		// Only the first enable starts the battle, until Result resets it.
+		// Only the first enable starts the battle, until the Reset state resets it.
 		if (isEnable && !_battleStarted) {
 			_battleStarted = true;
 			CameraController.Instance.FreezeAtY(CameraPosTr.position.y);
