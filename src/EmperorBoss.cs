@@ -67,6 +67,7 @@ public class EmperorBoss : PauseableObject {
 		_blinkColor = _mainColor;
 		_blinkColor.a = HurtBlinkValue;
 		_curLife = MaxLife;
+		LevelGUI.Instance.UpdateBossLifeBar (1f);
 		_offset = new Vector2 (collider.bounds.size.x / 2f, collider.bounds.size.y / 2f);
 		RaycastHit hitInfo;
 		// Snaps the boss onto the platform below so its bottom edge rests on it, and records that

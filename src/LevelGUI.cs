@@ -32,6 +32,7 @@ public class LevelGUI : MonoBehaviour
 	
 	private PackedSprite[] _playButtonsSprArr;
 	private float _bossLifeBarWidth;
+	private bool _bossLifeBarShown;	// a boss has put its bar up since the HUD was last hidden
 	private int _winScore;
 	private float _winCountTime;
 	
@@ -82,17 +83,18 @@ public class LevelGUI : MonoBehaviour
 	#endregion
 	
 	#region - Set Active -
-	/// <summary> Shows the HUD at a level's start (the boss life bar waits for its boss), or hides the HUD, the play buttons and the dark back </summary>
+	/// <summary> Shows the HUD at a level's start (the boss life bar only if a boss has put it up), or hides the HUD, the play buttons and the dark back </summary>
 	public void SetActive(bool e)
 	{
 		HUD.SetActiveRecursively(e);
 		if (e)
 		{
-			BossLifeBar.gameObject.SetActiveRecursively(false);
+			BossLifeBar.gameObject.SetActiveRecursively(_bossLifeBarShown);
 			resetHUD();
 		}
 		else
 		{
+			_bossLifeBarShown = false;
 			SetPlayButtonsState(false);
 			DarkMenuBack.SetActiveRecursively(false);
 		}
@@ -162,6 +164,7 @@ public class LevelGUI : MonoBehaviour
 	/// <summary> Shows the bar at lifeRate (0 to 1) of its full width </summary>
 	public void UpdateBossLifeBar(float lifeRate)
 	{
+		_bossLifeBarShown = true;
 		BossLifeBar.gameObject.SetActiveRecursively(true);
 		BossLifeBar.SetSize(_bossLifeBarWidth * lifeRate, BossLifeBar.height);
 	}

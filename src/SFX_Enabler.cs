@@ -8,10 +8,7 @@ public class SFX_Enabler : MonoBehaviour {
 	public Tags EnableTag;
     public Tags DisableTag;
 
-	/// <summary>
-	/// Starts at 0, so a trigger exit before any dynamic sound still calls StopSFX with id 0.
-	/// </summary>
-	private int _playingId;
+	private int _playingId = -1;
 	private Transform _transform;
 	private string _sEnableTag, _sDisableTag;
 

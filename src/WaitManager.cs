@@ -3,7 +3,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Calls a delegate with its count after a span of game time (the clock stops while paused).
-/// Callers compare the count to drop stale waits, so a reset keeps them; a scene load clears them.
+/// Callers compare the count to drop stale waits within a run; a reset or a scene load clears them
+/// (it hears the state before the level's objects, which schedule their new waits after it).
 /// </summary>
 public class WaitManager : PauseableObject
 {
@@ -32,7 +33,7 @@ public class WaitManager : PauseableObject
 	public override void onGameState(GameState state)
 	{
 		base.onGameState(state);
-		if (state == GameState.Loading)
+		if (state == GameState.Loading || state == GameState.Reset)
 			_waitsList.Clear();
 	}
 	

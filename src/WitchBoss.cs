@@ -60,6 +60,7 @@ public class WitchBoss : PauseableObject {
 		_blinkColor = _mainColor;
 		_blinkColor.a = HurtBlinkValue;
 		_curLife = MaxLife;
+		LevelGUI.Instance.UpdateBossLifeBar (1f);
 		_resetPosition = _transform.position;
 		// Update only runs while she flies.
 		enabled = false;

@@ -70,6 +70,7 @@ public class WormBoss : PauseableObject
 		_headSpr = PartsArr[0].GetComponent<PackedSprite>();
 		
 		_curLife = MaxLife;
+		LevelGUI.Instance.UpdateBossLifeBar(1.0f);
 		
 		// Time for the last part to start after the head, e.g. 5 parts with a 0.2 s offset gives
 		// 0.8 s.

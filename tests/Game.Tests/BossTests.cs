@@ -24,6 +24,32 @@ public class BossTests : GameTest
 		return Find("BossLifeBar").GetComponent<PackedSprite>().width;
 	}
 
+	static void AssertBarFull()
+	{
+		Assert.True(Find("BossLifeBar").active, "the boss life bar is hidden");
+		Assert.Equal(300, BarWidth());
+	}
+
+	static readonly string[] WormClips = "abcdefghijklmn".Select(c => "WormMove_" + c).ToArray();
+
+	// The head's move clips started in that many seconds: another clip, or one again from its start.
+	static int HeadMoveStarts(Animation head, float seconds)
+	{
+		int starts = 0;
+		AnimationState last = null;
+		float lastTime = 0;
+		for (int i = 0; i < seconds * 60; i++)
+		{
+			Engine.Step();
+			AnimationState playing = WormClips.Select(c => head[c]).FirstOrDefault(c => c.enabled);
+			if (playing != null && (playing != last || playing.time < lastTime))
+				starts++;
+			last = playing;
+			lastTime = playing == null ? 0 : playing.time;
+		}
+		return starts;
+	}
+
 	// Next (6/6): the first tap ends the count, the second closes the menu and restarts.
 	static void NextTwice()
 	{
@@ -142,6 +168,7 @@ public class BossTests : GameTest
 	public void Job16_EmperorBoss_FixedCameraActionsIciclesHurtDeathAndRestart()
 	{
 		PlayLevel(22);
+		AssertBarFull();
 		var boss = Find("EmperorBoss");
 		var spr = boss.GetComponent<PackedSprite>();
 		var hero = MainCharacter.Instance.transform;
@@ -215,6 +242,14 @@ public class BossTests : GameTest
 		var hero = MainCharacter.Instance.transform;
 		var parts = worm.PartsArr.Select(p => p.transform).ToArray();
 		var head = worm.PartsArr[0].MyAnimation;
+		AssertBarFull();
+		Hold(KeyCode.LeftArrow, 0.3f);
+		// A restart mid-fight leaves one chain of actions: as many moves in the ten seconds after it as after the load.
+		int fresh = HeadMoveStarts(head, 6.7f);
+		Restart();
+		Hold(KeyCode.LeftArrow, 0.3f);
+		Assert.Equal(fresh, HeadMoveStarts(head, 9.7f));
+		Restart();
 		Hold(KeyCode.LeftArrow, 0.3f);
 		var placed = new int[parts.Length];
 		var clips = new List<string>();
@@ -225,8 +260,7 @@ public class BossTests : GameTest
 			for (int p = 0; p < parts.Length; p++)
 				if (placed[p] == 0 && parts[p].position.x > 0)
 					placed[p] = i;
-			string clip = new[] { "a", "b", "c", "d", "e", "f", "g", "h", "i", "j", "k", "l", "m", "n" }
-				.Select(c => "WormMove_" + c).FirstOrDefault(c => head[c].enabled);
+			string clip = WormClips.FirstOrDefault(c => head[c].enabled);
 			if (clip != null && clip != lastClip)
 				clips.Add(lastClip = clip);
 			var mc = MainCharacter.Instance;
@@ -288,6 +322,7 @@ public class BossTests : GameTest
 		{
 			Engine.SceneLoaded -= oneLife;
 		}
+		AssertBarFull();
 		var witch = WitchScene.Instance.MyWitchBoss;
 		var w = witch.transform;
 		var magic = witch.MyWitchMagic.transform;
@@ -344,6 +379,10 @@ public class BossTests : GameTest
 		Assert.True(hurt);
 		Assert.True(WinMenuShown());
 		Assert.True(MainManager.Instance.IsLevelUnlocked(12));	// the chapter's story
+		// A plain level after a boss level shows no bar.
+		MainManager.Instance.LoadScene("1");
+		Engine.RunSeconds(3);
+		Assert.False(Find("BossLifeBar").active);
 		AssertNoErrors();
 	}
 

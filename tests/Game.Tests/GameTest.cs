@@ -44,6 +44,14 @@ public abstract class GameTest : IDisposable
 		Engine.RunSeconds(3);
 	}
 
+	// Escape pauses; the pause menu's restart button (5) resets the level.
+	protected static void Restart()
+	{
+		Hold(KeyCode.Escape, 0.05f);
+		Engine.RunSeconds(1);
+		Tap("RestartButton");
+	}
+
 	protected static GameObject Find(string name)
 	{
 		GameObject go = Engine.Find(name);

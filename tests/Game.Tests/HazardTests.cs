@@ -29,14 +29,6 @@ public class HazardTests : GameTest
 		Engine.RunSeconds(seconds);
 	}
 
-	// Escape pauses; the pause menu's restart button (5) resets the level.
-	static void Restart()
-	{
-		Hold(KeyCode.Escape, 0.05f);
-		Engine.RunSeconds(1);
-		Tap("RestartButton");
-	}
-
 	static Transform T(string name) { return Find(name).transform; }
 
 	static void RunUntil(System.Func<bool> done, float seconds)
@@ -381,20 +373,23 @@ public class HazardTests : GameTest
 	{
 		Play();
 		var sfx = Find("SFX_Enabler").GetComponent<SFX_Enabler>();
-		// Dynamic stereo (the layout's): it follows the trigger and stops when the hero leaves.
-		Put(1640, -152, 1 / 60f);
-		Assert.True(Sounding(24));
-		Put(1500, -152, 1 / 60f);
-		Assert.False(Sounding(24));
-		// Static stereo: panned from the trigger's x once, left playing on exit; mono: not panned.
+		SoundManager.Instance.SFXClipsArr[24] = new AudioClip("sfx24", 1);	// longer than the walk
+		// Static stereo, before the first exit: panned from the trigger's x once, left playing on exit.
 		sfx.StaticStereo = true;
 		Put(1640, -152, 1 / 60f);
 		float pan = Source(24).pan;
 		Assert.True(pan > 0.05f);
 		Put(1500, -152, 0.2f);
 		Assert.Equal(pan, Source(24).pan);
-		Engine.RunSeconds(0.5f);
-		sfx.StaticStereo = sfx.DynamicStereo = false;
+		Engine.RunSeconds(1);
+		// Dynamic stereo (the layout's): it follows the trigger and stops when the hero leaves.
+		sfx.StaticStereo = false;
+		Put(1640, -152, 1 / 60f);
+		Assert.True(Sounding(24));
+		Put(1500, -152, 1 / 60f);
+		Assert.False(Sounding(24));
+		// Mono: not panned.
+		sfx.DynamicStereo = false;
 		sfx.Mono = true;
 		Put(1640, -152, 1 / 60f);
 		Assert.Equal(0, Source(24).pan);
