@@ -220,8 +220,7 @@ public static partial class LevelScenes
 		var magicGo = Obstacle("WitchMagic", null, new Vector3(a + 568, 200, 0), 32, 32);
 		var magic = Comp<WitchMagic>(magicGo);
 		magic.MyParticle = Comp<ParticleSystem>(magicGo);
-		// The magic keeps following for one particle lifetime after it ends; that must be over before her next attack
-		// (2 s wait and 1.4 s flight after the 3 s magic), or the stale wait stops the next magic.
+		// The magic keeps following for one particle lifetime after it ends.
 		magic.MyParticle.startLifetime = 0.3f;
 		magic.Speed = 220;
 		magic.RotateSpeed = 2;

@@ -122,12 +122,15 @@ public class EmperorBoss : PauseableObject {
 							_transform.Translate(0f ,c.bounds.max.y + _offset.y - _transform.position.y , 0f);
 							if(_lastActionId == 3){
 								// Hammer jump landing goes to action 4, slide jump landing to the
-								// ground slide, action 6.
+								// ground slide, action 6; after a death in the air (8) the brake runs.
 								SoundManager.Instance.PlaySFX(66, 1f);
 								StartAction(4);
 							}else if(_lastActionId == 5){
 								_slideSoundIndex = SoundManager.Instance.PlaySFX(32, 1f , _transform);
 								StartAction(6);
+							}else if(_lastActionId == 8){
+								_speed.y = 0f;
+								_onGround = true;
 							}
 							i = hitInfoArr.Length;
 						}

@@ -35,15 +35,16 @@ public class EnemyHitObject : MonoBehaviour, IHitObject
 		}
 		
 		// Stomp needs the enemy lower than the character and moving up faster than it. Horizontal
-		// overlap on a side can also be met by the two closing in on each other.
+		// overlap beyond minHorizontalOverlapToHit on a side can also be met by the two moving apart
+		// there (the character was over the enemy a moment before).
 		if (_collider.bounds.min.y < otherBounds.min.y)
 		{
 			if (_enemy.EnemySpeed.y > MainCharacter.Instance.Speed.y)
 			{
-				if ((_collider.bounds.max.x > otherBounds.min.x) ||
+				if ((_collider.bounds.max.x - otherBounds.min.x > minHorizontalOverlapToHit) ||
 					(_enemy.EnemySpeed.x <= 0.0f && MainCharacter.Instance.Speed.x > 0.0f))
 				{
-					if ((otherBounds.max.x > _collider.bounds.min.x) ||
+					if ((otherBounds.max.x - _collider.bounds.min.x > minHorizontalOverlapToHit) ||
 						(_enemy.EnemySpeed.x >= 0.0f && MainCharacter.Instance.Speed.x < 0.0f))
 					{
 						return _enemy.OnUpHit(otherPos);

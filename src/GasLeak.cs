@@ -66,7 +66,7 @@ public class GasLeak : PauseableObject
 		MyParticle.Stop();
 		MyParticle.Clear();
 		
-		enabled = HitCollider.enabled = false;
+		enabled = HitCollider.enabled = _leaking = false;
 		
 		_gameObject.active = false;
 		_gameObject.active = true;

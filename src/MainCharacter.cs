@@ -610,6 +610,7 @@ public class MainCharacter : PauseableObject
                         }
                         return true;
                     }
+                    _parentElevator = null;
                 } 
                 else if (_transform.position.y - _offset.y > _hitBoxCollider.bounds.max.y)
                 {

@@ -327,6 +327,8 @@ public class UI_Manager : MonoBehaviour
 				// Jump by press button
 				else if (mouseOrTouchEvent.type == MouseOrTouchType.down)
 				{
+					if (!GameSceneManager.Instance.PlayerStart)
+						GameSceneManager.Instance.PlayerStart = true;
 					MainCharacter.Instance.Jump = true;
 				}
 				// Key jump is not pressed

@@ -52,7 +52,8 @@ public class WitchMagic : PauseableObject {
 		_transform.position = pos;
 		_dir = dir;
 		MyParticle.Play();
-		// The counter tags each timer so stale timers from an earlier Fire do nothing.
+		// The counters tag each timer so stale timers from an earlier Fire do nothing.
+		++_stopFollowingCount;
 		WaitManager.Instance.Wait(duration, stop, ++_stopParticleCount);
 	}
 

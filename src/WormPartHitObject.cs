@@ -30,8 +30,8 @@ public class WormPartHitObject : PauseableObject, IHitObject
 		{
 			if (_collider.bounds.min.y < otherBounds.min.y)
 			{
-				// The character must be falling. Horizontal overlap can be replaced by moving
-				// toward the part.
+				// The character must be falling. Horizontal overlap on a side can be replaced by
+				// moving away from the part there (it was over the part a moment before).
 				if (MainCharacter.Instance.Speed.y < 0.0f)
 				{
 					if ((_collider.bounds.max.x - otherBounds.min.x > minHorizontalOverlapToHit) || (MainCharacter.Instance.Speed.x > 0.0f))

@@ -66,6 +66,25 @@ public class BossTests : GameTest
 		Engine.SetKey(KeyCode.Z, jump);
 	}
 
+	// The level, with a change to its layout as soon as it is built.
+	static void PlayLevelWith(int level, System.Action change)
+	{
+		System.Action<string> changeLevel = name =>
+		{
+			if (name == level.ToString())
+				change();
+		};
+		Engine.SceneLoaded += changeLevel;
+		try
+		{
+			PlayLevel(level);
+		}
+		finally
+		{
+			Engine.SceneLoaded -= changeLevel;
+		}
+	}
+
 	static void SavePuzzles(params int[] levels)
 	{
 		foreach (int level in levels)
@@ -233,6 +252,35 @@ public class BossTests : GameTest
 		AssertNoErrors();
 	}
 
+	// Two lives: an obstacle put on him as he runs, then as he comes down from the hammer jump that follows, kills him
+	// in the air; he lands, brakes and the level ends.
+	[Fact]
+	public void EmperorBoss_KilledInTheAirLandsBrakesAndEndsTheLevel()
+	{
+		PlayLevelWith(22, () => Engine.Find("EmperorBoss").GetComponent<EmperorBoss>().MaxLife = 2);
+		var boss = Find("EmperorBoss");
+		var spr = boss.GetComponent<PackedSprite>();
+		var icicle = Find("MiddleIcicle0").transform;
+		Vector3 away = icicle.position;
+		Hold(KeyCode.RightArrow, 0.6f);
+		Engine.SetKey(KeyCode.LeftArrow, true);
+		foreach (string anim in new[] { "run", "hammer" })
+		{
+			for (int i = 0; i < 60 * 10 && spr.GetCurAnim().name != anim; i++)
+				Engine.Step();
+			icicle.position = boss.transform.position;
+			Engine.Step();
+			icicle.position = away;
+		}
+		Assert.True(boss.GetComponent<EmperorBoss>().IsDead);
+		for (int i = 0; i < 60 * 5 && !WinMenuShown(); i++)
+			Engine.Step();
+		Engine.SetKey(KeyCode.LeftArrow, false);
+		Assert.True(WinMenuShown());
+		Assert.Equal(-136, boss.transform.position.y, 1);	// on the ground
+		AssertNoErrors();
+	}
+
 	// The hero waits left of the worm; when its tail comes up nearest him, he jumps onto it and walks back.
 	[Fact]
 	public void Job17_WormBoss_PartsMoveInTurnTailStompsHurtItAndItsDeathEndsTheLevel()
@@ -308,20 +356,7 @@ public class BossTests : GameTest
 	public void Job18_WitchBoss_FliesFiresHomingMagicAStompHurtsAndHerDeathEndsTheLevel()
 	{
 		// One life, a shorter fight: the first stomp kills her.
-		System.Action<string> oneLife = name =>
-		{
-			if (name == "10")
-				Engine.Find("WitchBoss").GetComponent<WitchBoss>().MaxLife = 1;
-		};
-		Engine.SceneLoaded += oneLife;
-		try
-		{
-			PlayLevel(10);
-		}
-		finally
-		{
-			Engine.SceneLoaded -= oneLife;
-		}
+		PlayLevelWith(10, () => Engine.Find("WitchBoss").GetComponent<WitchBoss>().MaxLife = 1);
 		AssertBarFull();
 		var witch = WitchScene.Instance.MyWitchBoss;
 		var w = witch.transform;
@@ -383,6 +418,30 @@ public class BossTests : GameTest
 		MainManager.Instance.LoadScene("1");
 		Engine.RunSeconds(3);
 		Assert.False(Find("BossLifeBar").active);
+		AssertNoErrors();
+	}
+
+	// Her magic keeps following for a particle lifetime after it ends; with a lifetime longer than the wait before her
+	// next shot, that wait does not stop the next shot, which flies its whole time (3 s).
+	[Fact]
+	public void WitchMagic_AnEarlierShotsWaitDoesNotStopTheNextShot()
+	{
+		PlayLevelWith(10, () => Engine.Find("WitchMagic").GetComponent<ParticleSystem>().startLifetime = 2);
+		var magic = WitchScene.Instance.MyWitchBoss.MyWitchMagic;
+		var collider = magic.GetComponent<Collider>();
+		Hold(KeyCode.LeftArrow, 0.25f);
+		for (int shots = 0, i = 0; shots < 2; i++)
+		{
+			Assert.True(i < 60 * 12, "no second shot");
+			bool flying = collider.enabled;
+			Engine.Step();
+			if (!flying && collider.enabled)
+				shots++;
+		}
+		Vector3 at = magic.transform.position;
+		Engine.RunSeconds(2.5f);
+		Assert.True(magic.enabled && collider.enabled);
+		Assert.NotEqual(at, magic.transform.position);
 		AssertNoErrors();
 	}
 

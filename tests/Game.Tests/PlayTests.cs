@@ -423,6 +423,17 @@ public class PlayTests : GameTest
 		Near(offset, HeroPos.x - elevator.position.x, 0.5f);
 		Assert.NotEqual(x, HeroPos.x);
 		Assert.Equal(-152, HeroPos.y, 2);
+
+		// Over it with his feet below its top, he falls past it and keeps none of it: back on the ground by the
+		// hole's safe point, a jump goes straight up.
+		Hero.transform.position = new Vector3(elevator.position.x, -170, HeroPos.z);
+		StepUntil(() => HeroPos.y < -260, 1);
+		Hero.OnHoleEnter(Find("HoleSafePoint").transform);
+		StepUntil(() => Hero.IsOnGround && HeroPos.x < 3000, 3);
+		x = HeroPos.x;
+		Hold(KeyCode.Z, 0.1f);
+		StepUntil(() => Hero.IsOnGround, 2);
+		Assert.Equal(x, HeroPos.x);
 		AssertNoErrors();
 	}
 
