@@ -81,7 +81,7 @@ public class MainCharacter : PauseableObject
     private Transform _enteredHoleSafeTransform;
 
     private Collider _collider;
-    private BoxCollider _hitBoxCollider;
+    private BoxCollider _platformCollider;
 
     public float Acc,
         Friction, //Horizontal Friction
@@ -162,7 +162,7 @@ public class MainCharacter : PauseableObject
         }
         else
         {
-            _numberOfLevelHearts = 3;
+            _numberOfLevelHearts = CoreManager.MaxHeartInLevel;
         }
         _currentIndexOfHeart = _numberOfLevelHearts - 1;
         // Keeps x and y but forces z to StartZ, and records that as the reset point.
@@ -281,13 +281,13 @@ public class MainCharacter : PauseableObject
             if (!_dead)
             {
                 //We put These lines ere to check below raycasts only if the character is alive
-                Vector3 _desiredPosition = _transform.position + _speed * Time.deltaTime;
+                Vector3 desiredPosition = _transform.position + _speed * Time.deltaTime;
                 if (_speed.y < 0)
                 {
                     _lastCheckedPlatformIndex = 0;//Start Of _CheckedPlatforms
-                    if (!checkPlatforms(Physics.RaycastAll(_desiredPosition + _vRightAirRayOffset, CoreManager.Vector3Down, _offset.y, GameSceneManager.Instance.PlatformLayer)))
+                    if (!checkPlatforms(Physics.RaycastAll(desiredPosition + _vRightAirRayOffset, CoreManager.Vector3Down, _offset.y, GameSceneManager.Instance.PlatformLayer)))
                     {
-                        checkPlatforms(Physics.RaycastAll(_desiredPosition + _vLeftAirRayOffset, CoreManager.Vector3Down, _offset.y, GameSceneManager.Instance.PlatformLayer));
+                        checkPlatforms(Physics.RaycastAll(desiredPosition + _vLeftAirRayOffset, CoreManager.Vector3Down, _offset.y, GameSceneManager.Instance.PlatformLayer));
                     }
                 }
                 else
@@ -301,8 +301,8 @@ public class MainCharacter : PauseableObject
                         _jumping = false;
                     }
                     RaycastHit hitInfo;
-                    if (Physics.Raycast(_desiredPosition + _vLeftAirRayOffset, CoreManager.Vector3Up, out hitInfo, _offset.y, GameSceneManager.Instance.BlockLayer)
-                        || Physics.Raycast(_desiredPosition + _vRightAirRayOffset, CoreManager.Vector3Up, out hitInfo, _offset.y, GameSceneManager.Instance.BlockLayer))
+                    if (Physics.Raycast(desiredPosition + _vLeftAirRayOffset, CoreManager.Vector3Up, out hitInfo, _offset.y, GameSceneManager.Instance.BlockLayer)
+                        || Physics.Raycast(desiredPosition + _vRightAirRayOffset, CoreManager.Vector3Up, out hitInfo, _offset.y, GameSceneManager.Instance.BlockLayer))
                     {
                         // Snaps the head just under the block's bottom and kills upward speed.
                         _transform.Translate(0, hitInfo.collider.bounds.min.y - _offset.y - _transform.position.y, 0, Space.World);
@@ -418,19 +418,19 @@ public class MainCharacter : PauseableObject
                 }
             }
         }
-        Vector3 _desiredPos = _transform.position + _speed * Time.deltaTime;
-        RaycastHit _hitInfo;
+        Vector3 desiredPos = _transform.position + _speed * Time.deltaTime;
+        RaycastHit sideHitInfo;
         // A moving lift counts as horizontal motion too, so the character is stopped by walls
         // while riding one even with zero own speed.
         if (_speed.x > 0 || _parentElevator && _parentElevator.Speed.x > 0)
         {
-            if (Physics.Raycast(_desiredPos + _hDownRayOffset, CoreManager.Vector3Right, out _hitInfo, _offset.x, GameSceneManager.Instance.BlockLayer)
-                        || Physics.Raycast(_desiredPos + _hUpRayOffset, CoreManager.Vector3Right, out _hitInfo, _offset.x, GameSceneManager.Instance.BlockLayer)
-                        || Physics.Raycast(_desiredPos, CoreManager.Vector3Right, out _hitInfo, _offset.x, GameSceneManager.Instance.BlockLayer))
+            if (Physics.Raycast(desiredPos + _hDownRayOffset, CoreManager.Vector3Right, out sideHitInfo, _offset.x, GameSceneManager.Instance.BlockLayer)
+                        || Physics.Raycast(desiredPos + _hUpRayOffset, CoreManager.Vector3Right, out sideHitInfo, _offset.x, GameSceneManager.Instance.BlockLayer)
+                        || Physics.Raycast(desiredPos, CoreManager.Vector3Right, out sideHitInfo, _offset.x, GameSceneManager.Instance.BlockLayer))
             {
                 // Moves so the character's side touches the wall, then zeroes only speed going
                 // into it.
-                _transform.Translate(_desiredPos.x - _offset.x + _hitInfo.distance - _transform.position.x, 0, 0);
+                _transform.Translate(desiredPos.x - _offset.x + sideHitInfo.distance - _transform.position.x, 0, 0);
                 if (_speed.x > 0)
                 {
                     _speed.x = 0;
@@ -439,11 +439,11 @@ public class MainCharacter : PauseableObject
         }
         else if (_speed.x < 0 || _parentElevator && _parentElevator.Speed.x < 0)
         {
-            if (Physics.Raycast(_desiredPos + _hDownRayOffset, CoreManager.Vector3Left, out _hitInfo, _offset.x, GameSceneManager.Instance.BlockLayer)
-                || Physics.Raycast(_desiredPos + _hUpRayOffset, CoreManager.Vector3Left, out _hitInfo, _offset.x, GameSceneManager.Instance.BlockLayer)
-                || Physics.Raycast(_desiredPos, CoreManager.Vector3Left, out _hitInfo, _offset.x, GameSceneManager.Instance.BlockLayer))
+            if (Physics.Raycast(desiredPos + _hDownRayOffset, CoreManager.Vector3Left, out sideHitInfo, _offset.x, GameSceneManager.Instance.BlockLayer)
+                || Physics.Raycast(desiredPos + _hUpRayOffset, CoreManager.Vector3Left, out sideHitInfo, _offset.x, GameSceneManager.Instance.BlockLayer)
+                || Physics.Raycast(desiredPos, CoreManager.Vector3Left, out sideHitInfo, _offset.x, GameSceneManager.Instance.BlockLayer))
             {
-                _transform.Translate(_desiredPos.x + _offset.x - _hitInfo.distance - _transform.position.x, 0, 0);
+                _transform.Translate(desiredPos.x + _offset.x - sideHitInfo.distance - _transform.position.x, 0, 0);
                 if (_speed.x < 0)
                 {
                     _speed.x = 0;
@@ -461,10 +461,10 @@ public class MainCharacter : PauseableObject
             if (!_isGodMod && !_isHurt)
             {
                 //We should not use c.GetComponent<IHitObject>() in .Net 2.0
-                IHitObject _obj = c.GetComponent(typeof(IHitObject)) as IHitObject;
-                if (_obj.IsActive)
+                IHitObject hitObject = c.GetComponent(typeof(IHitObject)) as IHitObject;
+                if (hitObject.IsActive)
                 {
-                    hurt(true, _obj.PublicTransform.position);
+                    hurt(true, hitObject.PublicTransform.position);
                 }
             }
         }
@@ -474,20 +474,20 @@ public class MainCharacter : PauseableObject
         if (c.CompareTag(GameSceneManager.Instance.ObstacleTag) || c.CompareTag(GameSceneManager.Instance.EnemyTag))
         {
             //We should not use c.GetComponent<IHitObject>() in .Net 2.0
-            IHitObject _obj = c.GetComponent(typeof(IHitObject)) as IHitObject;
-            if (_obj.IsActive)
+            IHitObject hitObject = c.GetComponent(typeof(IHitObject)) as IHitObject;
+            if (hitObject.IsActive)
             {
                 if (_isGodMod)
                 {
-                    _obj.OnMainCharacterHit(_transform.position, _collider.bounds, MinHorizontalOverlapToHit);
+                    hitObject.OnMainCharacterHit(_transform.position, _collider.bounds, MinHorizontalOverlapToHit);
                 }
                 else if (!_hurtJump)//We check _hurtJump here because when we are in _hurtJump, killJump should not happen
                 {
-                    if (_obj.OnMainCharacterHit(_transform.position, _collider.bounds, MinHorizontalOverlapToHit))
+                    if (hitObject.OnMainCharacterHit(_transform.position, _collider.bounds, MinHorizontalOverlapToHit))
                     {
                         if (!_isHurt)
                         {
-                            hurt(true, _obj.PublicTransform.position);
+                            hurt(true, hitObject.PublicTransform.position);
                         }
                     }
                     else
@@ -553,34 +553,34 @@ public class MainCharacter : PauseableObject
     {
         for (int i = 0; i < hitInfoArr.Length; i++)
         {
-            _hitBoxCollider = hitInfoArr[i].transform.GetComponent<BoxCollider>();
+            _platformCollider = hitInfoArr[i].transform.GetComponent<BoxCollider>();
             // The id is written at the next free slot before the duplicate test; it is only kept,
             // by advancing the index, when no earlier slot matches.
-            _checkedPlatforms[_lastCheckedPlatformIndex] = _hitBoxCollider.GetInstanceID();
-            bool _alreadyTested = false;
+            _checkedPlatforms[_lastCheckedPlatformIndex] = _platformCollider.GetInstanceID();
+            bool alreadyTested = false;
             for (int j = 0; j < _lastCheckedPlatformIndex; j++)
             {
                 if (_checkedPlatforms[j] == _checkedPlatforms[_lastCheckedPlatformIndex])
                 {
-                    _alreadyTested = true;
+                    alreadyTested = true;
                     j = _lastCheckedPlatformIndex;//We use j=_lastCheckedPlatformIndex as an alternative break
                 }
             }
-            if (!_alreadyTested)
+            if (!alreadyTested)
             {
                 _lastCheckedPlatformIndex++;
-                if (_hitBoxCollider.CompareTag(GameSceneManager.Instance.ElevatorTag))
+                if (_platformCollider.CompareTag(GameSceneManager.Instance.ElevatorTag))
                 {
-                    _parentElevator = _hitBoxCollider.GetComponent(typeof(Elevator)) as Elevator;//We Should not use GetComponent<Elevator>() in .Net 2.0
+                    _parentElevator = _platformCollider.GetComponent(typeof(Elevator)) as Elevator;//We Should not use GetComponent<Elevator>() in .Net 2.0
                     // Compares against the lower of the lift's previous top and its current top,
                     // so a lift that rose this frame still counts as below the feet and does not
                     // let the character fall through.
-                    if (_collider.bounds.min.y > Mathf.Min(_parentElevator.LastTrMaxY,_hitBoxCollider.bounds.max.y))
+                    if (_collider.bounds.min.y > Mathf.Min(_parentElevator.LastTrMaxY,_platformCollider.bounds.max.y))
                     {
                         // Lifts the character so its bottom sits on the lift's top, with the
                         // collider center subtracted; the character is then parented to the lift
                         // so it rides along.
-                        _transform.Translate(0, _offset.y - _transform.position.y + _hitBoxCollider.bounds.max.y - _hitBoxCollider.center.y, 0);
+                        _transform.Translate(0, _offset.y - _transform.position.y + _platformCollider.bounds.max.y - _platformCollider.center.y, 0);
                         _onGround = true;
                         _isDoubleJump = false;
                         _animController.StopDoubleJumpAnimation();
@@ -612,9 +612,9 @@ public class MainCharacter : PauseableObject
                     }
                     _parentElevator = null;
                 } 
-                else if (_transform.position.y - _offset.y > _hitBoxCollider.bounds.max.y)
+                else if (_transform.position.y - _offset.y > _platformCollider.bounds.max.y)
                 {
-                    _transform.Translate(0, _hitBoxCollider.bounds.max.y + _offset.y - _transform.position.y, 0);//Land On Platform 
+                    _transform.Translate(0, _platformCollider.bounds.max.y + _offset.y - _transform.position.y, 0);//Land On Platform 
                     _onGround = true;
                     _isDoubleJump = false;
                     _animController.StopDoubleJumpAnimation();
