@@ -20,7 +20,7 @@ public class BladeBall : PauseableObject
 	
 	private float _fullTime;
 	
-	private float _newTime;
+	private float _cycleTime;
 	private float _fullTimeHalf;
 	
 	protected override void Start()
@@ -111,19 +111,19 @@ public class BladeBall : PauseableObject
 			{
 				// Position is derived from game time, so every synced ball shows the same phase
 				// whenever it comes into view.
-				_newTime = (GameSceneManager.Instance.GameTime%_fullTime + _phaseDelta)%_fullTime;
+				_cycleTime = (GameSceneManager.Instance.GameTime%_fullTime + _phaseDelta)%_fullTime;
 	
-				if(_newTime < _fullTimeHalf)
+				if(_cycleTime < _fullTimeHalf)
 				{
 					_forward = true;
 					
-					_lPos.y = Speed*_newTime;
+					_lPos.y = Speed*_cycleTime;
 				}
 				else
 				{
 					_forward = false;
 					
-					_lPos.y = Speed*(_fullTime - _newTime);
+					_lPos.y = Speed*(_fullTime - _cycleTime);
 				}
 	
 				_transform.localPosition = _lPos;

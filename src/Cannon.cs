@@ -30,7 +30,7 @@ public class Cannon : PauseableObject
 	private bool _activatedOnce;
 	private Vector3 _cylinderPos;
 	
-	private int _lastEnabled;
+	private int _enableCount;
 	
 	protected override void Start ()
 	{
@@ -61,7 +61,7 @@ public class Cannon : PauseableObject
 	{
 		_showKickAnimation = _kick = enabled = _activatedOnce= false; 
 		
-		_lastEnabled = 0;
+		_enableCount = 0;
 		
 		_gameObject.active = false;
 		_gameObject.active = true;
@@ -100,7 +100,7 @@ public class Cannon : PauseableObject
 	private void fire(int count)
 	{
 		//delay adds fire commands, so check if these were current ones
-		if(enabled && count == _lastEnabled)
+		if(enabled && count == _enableCount)
 		{
 			int audioIndex = Random.Range(13,15);
 			
@@ -123,7 +123,7 @@ public class Cannon : PauseableObject
 			
 			// Reschedules itself with the same counter, so the loop continues until the counter
 			// changes or the cannon is disabled.
-			WaitManager.Instance.Wait(Delay, new WaitManager.waitDelegate(fire), _lastEnabled);
+			WaitManager.Instance.Wait(Delay, new WaitManager.waitDelegate(fire), _enableCount);
 		}
 	}
 	
@@ -144,9 +144,9 @@ public class Cannon : PauseableObject
 			Cylinder.localPosition = _cylinderPos;
 			_showKickAnimation = false;
 			
-			++_lastEnabled;
+			++_enableCount;
 			
-			WaitManager.Instance.Wait(Delay, new WaitManager.waitDelegate(fire), _lastEnabled);
+			WaitManager.Instance.Wait(Delay, new WaitManager.waitDelegate(fire), _enableCount);
 		}
 	}
 	

@@ -28,7 +28,7 @@ public class ItemScroller : UI_BaseClass
 
 	private Vector3 _lastTouchPosition;
 
-	private Vector3 _lastTouchPosition2;
+	private Vector3 _secondLastTouchPosition;
 
 	private Vector3 _tVector3;
 
@@ -183,7 +183,7 @@ public class ItemScroller : UI_BaseClass
 			// A press that catches a moving carousel only stops it. It cannot count as a tap.
 			this._canItemSelected = (this._moveSpeed == 0f);
 			this.stopMove();
-			this._firstTouchPosition = (this._lastTouchPosition = (this._lastTouchPosition2 = mouseOrTouchEvent.pos));
+			this._firstTouchPosition = (this._lastTouchPosition = (this._secondLastTouchPosition = mouseOrTouchEvent.pos));
 			break;
 		case MouseOrTouchType.drag:
 			if (this._touched)
@@ -234,7 +234,7 @@ public class ItemScroller : UI_BaseClass
 				this._firstTouchPosition = mouseOrTouchEvent.pos;
 				this._canItemSelected = true;
 			}
-			this._lastTouchPosition2 = this._lastTouchPosition;
+			this._secondLastTouchPosition = this._lastTouchPosition;
 			this._lastTouchPosition = mouseOrTouchEvent.pos;
 			// ItemSelectSensitive is compared with a squared distance: the default 50 allows about
 			// 7 units of drift before a tap turns into a drag.
@@ -247,7 +247,7 @@ public class ItemScroller : UI_BaseClass
 		case MouseOrTouchType.remove:
 			// Velocity uses the position from two events back, so the last Move, which often
 			// repeats the Up position, does not zero the fling.
-			this._tFloat = Vector2.Dot(this._normalizedMoveDirVector, mouseOrTouchEvent.pos - this._lastTouchPosition2);
+			this._tFloat = Vector2.Dot(this._normalizedMoveDirVector, mouseOrTouchEvent.pos - this._secondLastTouchPosition);
 			if (this._tFloat != 0f && !this._canItemSelected)
 			{
 				// The fling speed is the projected distance divided by one frame's time, signed by

@@ -69,10 +69,10 @@ public class MainManager : MonoBehaviour {
 	{
 		get
 		{
-			return _lastLoadedBackName;
+			return _lastLoadedBackSceneId;
 		}
 	}
-	private int _lastLoadedBackName = -1;
+	private int _lastLoadedBackSceneId = -1;
 	
 	public GameObject BackgroundObject
 	{
@@ -213,13 +213,13 @@ public class MainManager : MonoBehaviour {
 	{
 		// Reloading is skipped when the same background is requested again; the old object is
 		// destroyed only on a change.
-		if(_lastLoadedBackName != (int)backScene)
+		if(_lastLoadedBackSceneId != (int)backScene)
 		{
 			// destroy last loaded level
 			if(_backgroundObject)
 				Destroy(_backgroundObject);
 			
-			_lastLoadedBackName = (int)backScene;
+			_lastLoadedBackSceneId = (int)backScene;
 			
 			// load new back level
 			switch(backScene)

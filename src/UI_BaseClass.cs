@@ -32,9 +32,9 @@ public abstract class UI_BaseClass : MonoBehaviour
 	#endregion
 	
 	#region - On Mouse / Touch Event -
-	private void OnMouseOrTouchEvent(Collider collider, MouseOrTouchEvent mouseOrTouchEvent)
+	private void OnMouseOrTouchEvent(Collider hitCollider, MouseOrTouchEvent mouseOrTouchEvent)
 	{
-		if (Enable && collider == _collider)
+		if (Enable && hitCollider == _collider)
 		{
 			// General event of Child class
 			OnMouseOrTouchSimpleEvent(mouseOrTouchEvent);

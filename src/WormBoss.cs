@@ -249,12 +249,12 @@ public class WormBoss : PauseableObject
 	/// Ids 90 to 93 are decision points resolved into a real move id by the first switch; the
 	/// second switch runs that move and schedules the next call.
 	/// </summary>
-	private void startAction(int lastActionId)
+	private void startAction(int actionId)
 	{
 		// Defeat is only checked after ids that finish a full pass, so the level ends once the
 		// worm is out of view, and not if the character is already dead.
 		if ((_curLife <= 0) &&
-			(lastActionId == 7 || lastActionId == 9 || lastActionId == 90 || lastActionId == 91))
+			(actionId == 7 || actionId == 9 || actionId == 90 || actionId == 91))
 		{
 			if (!MainCharacter.Instance.IsDead)
 			{
@@ -268,7 +268,7 @@ public class WormBoss : PauseableObject
 		// previous action's trailing parts may still read.
 		IncreaseFreeMoveDataIndex();
 		
-		switch (lastActionId)
+		switch (actionId)
 		{
 			case 90:
 			{
@@ -277,12 +277,12 @@ public class WormBoss : PauseableObject
 					_headSpr.PlayAnim("hurt");
 					// A hurt worm does the angry sequence 7-8-9-10 starting on the side the
 					// character is on.
-					lastActionId = (_characterTransform.position.x < HorinoztalCenter) ? 7 : 9;
+					actionId = (_characterTransform.position.x < HorinoztalCenter) ? 7 : 9;
 				}
 				else
 				{
 					_headSpr.PlayAnim("bite");
-					lastActionId = moveBaseOnLife();
+					actionId = moveBaseOnLife();
 				}
 				
 				break;
@@ -296,21 +296,21 @@ public class WormBoss : PauseableObject
 				// Ends the hurt state left from the angry sequence before a normal attack.
 				StopBlink();
 				
-				lastActionId = moveBaseOnLife();
+				actionId = moveBaseOnLife();
 						
 				break;
 			}
 			
 			case 92:
 			{
-				lastActionId = (_characterTransform.position.x < HorinoztalCenter) ? 14 : 15;
+				actionId = (_characterTransform.position.x < HorinoztalCenter) ? 14 : 15;
 				
 				break;
 			}
 				
 			case 93:
 			{
-				lastActionId = (_characterTransform.position.x < HorinoztalCenter) ? 21 : 20;
+				actionId = (_characterTransform.position.x < HorinoztalCenter) ? 21 : 20;
 				
 				break;
 			}
@@ -319,7 +319,7 @@ public class WormBoss : PauseableObject
 		float actionDuration;
 		int nextActionId;
 		
-		switch (lastActionId)
+		switch (actionId)
 		{
 			// Opening action: only shakes and waits, no movement.
 			case 0:
@@ -343,7 +343,7 @@ public class WormBoss : PauseableObject
 				
 				// Each case indexes WormStartPosArr by its own id, so the array must be longer
 				// than the largest move id used, 23.
-				moveWorm("WormMove_a", WormStartPosArr[lastActionId], out actionDuration);
+				moveWorm("WormMove_a", WormStartPosArr[actionId], out actionDuration);
 				actionDuration += _wormGoOutDuration;
 				CameraController.Instance.Shake(ShakeAmount, 2.0f);
 						
@@ -358,7 +358,7 @@ public class WormBoss : PauseableObject
 			{
 				PartsArr[0].SetDir(false);
 				
-				moveWorm("WormMove_a", WormStartPosArr[lastActionId], out actionDuration);
+				moveWorm("WormMove_a", WormStartPosArr[actionId], out actionDuration);
 				actionDuration += _wormGoOutDuration;
 				CameraController.Instance.Shake(ShakeAmount, 2.0f);
 				
@@ -373,7 +373,7 @@ public class WormBoss : PauseableObject
 			{
 				PartsArr[0].SetDir(true);
 				
-				moveWorm("WormMove_b", WormStartPosArr[lastActionId], out actionDuration);
+				moveWorm("WormMove_b", WormStartPosArr[actionId], out actionDuration);
 				actionDuration += _wormGoOutDuration;
 				CameraController.Instance.Shake(ShakeAmount, 2.0f);
 						
@@ -388,7 +388,7 @@ public class WormBoss : PauseableObject
 			{
 				PartsArr[0].SetDir(false);
 				
-				moveWorm("WormMove_a", WormStartPosArr[lastActionId], out actionDuration);
+				moveWorm("WormMove_a", WormStartPosArr[actionId], out actionDuration);
 				actionDuration += _wormGoOutDuration;
 				CameraController.Instance.Shake(ShakeAmount, 2.0f);
 						
@@ -403,7 +403,7 @@ public class WormBoss : PauseableObject
 			{
 				PartsArr[0].SetDir(true);
 				
-				moveWorm("WormMove_b", WormStartPosArr[lastActionId], out actionDuration);
+				moveWorm("WormMove_b", WormStartPosArr[actionId], out actionDuration);
 				actionDuration += _wormGoOutDuration;
 				CameraController.Instance.Shake(ShakeAmount, 2.0f);
 						
@@ -421,7 +421,7 @@ public class WormBoss : PauseableObject
 
 				PartsArr[0].SetDir(true);
 				
-				moveWorm("WormMove_c", WormStartPosArr[lastActionId], out actionDuration);
+				moveWorm("WormMove_c", WormStartPosArr[actionId], out actionDuration);
 				
 				nextActionId = 8;
 
@@ -432,7 +432,7 @@ public class WormBoss : PauseableObject
 			{
 				PartsArr[0].SetDir(true);
 				
-				moveWorm("WormMove_d", WormStartPosArr[lastActionId], out actionDuration);
+				moveWorm("WormMove_d", WormStartPosArr[actionId], out actionDuration);
 				actionDuration += _wormGoOutDuration;
 				CameraController.Instance.Shake(ShakeAmount, 2.0f);
 				
@@ -452,7 +452,7 @@ public class WormBoss : PauseableObject
 
 				PartsArr[0].SetDir(false);
 				
-				moveWorm("WormMove_e", WormStartPosArr[lastActionId], out actionDuration);
+				moveWorm("WormMove_e", WormStartPosArr[actionId], out actionDuration);
 				
 				nextActionId = 10;
 				
@@ -463,7 +463,7 @@ public class WormBoss : PauseableObject
 			{
 				PartsArr[0].SetDir(false);
 				
-				moveWorm("WormMove_f", WormStartPosArr[lastActionId], out actionDuration);
+				moveWorm("WormMove_f", WormStartPosArr[actionId], out actionDuration);
 				actionDuration += _wormGoOutDuration;
 				CameraController.Instance.Shake(ShakeAmount, 2.0f);
 				
@@ -478,7 +478,7 @@ public class WormBoss : PauseableObject
 			{
 				PartsArr[0].SetDir(true);
 				
-				moveWorm("WormMove_g", WormStartPosArr[lastActionId], out actionDuration);
+				moveWorm("WormMove_g", WormStartPosArr[actionId], out actionDuration);
 				// No tail wait here, because 92 only picks the follow-up move that continues the
 				// path.
 				CameraController.Instance.Shake(ShakeAmount, 2.0f);
@@ -494,7 +494,7 @@ public class WormBoss : PauseableObject
 			{
 				PartsArr[0].SetDir(true);
 				
-				moveWorm("WormMove_h", WormStartPosArr[lastActionId], out actionDuration);
+				moveWorm("WormMove_h", WormStartPosArr[actionId], out actionDuration);
 				
 				nextActionId = 16;
 				
@@ -505,7 +505,7 @@ public class WormBoss : PauseableObject
 			{
 				PartsArr[0].SetDir(true);
 				
-				moveWorm("WormMove_i", WormStartPosArr[lastActionId], out actionDuration);
+				moveWorm("WormMove_i", WormStartPosArr[actionId], out actionDuration);
 				
 				nextActionId = 17;
 				
@@ -516,7 +516,7 @@ public class WormBoss : PauseableObject
 			{
 				PartsArr[0].SetDir(true);
 				
-				moveWorm("WormMove_j", WormStartPosArr[lastActionId], out actionDuration);
+				moveWorm("WormMove_j", WormStartPosArr[actionId], out actionDuration);
 				actionDuration += _wormGoOutDuration;
 				CameraController.Instance.Shake(ShakeAmount, 2.0f);
 				
@@ -531,7 +531,7 @@ public class WormBoss : PauseableObject
 			{
 				PartsArr[0].SetDir(true);
 				
-				moveWorm("WormMove_j", WormStartPosArr[lastActionId], out actionDuration);
+				moveWorm("WormMove_j", WormStartPosArr[actionId], out actionDuration);
 				actionDuration += _wormGoOutDuration;
 				CameraController.Instance.Shake(ShakeAmount, 2.0f);
 				
@@ -546,7 +546,7 @@ public class WormBoss : PauseableObject
 			{
 				PartsArr[0].SetDir(false);
 				
-				moveWorm("WormMove_k", WormStartPosArr[lastActionId], out actionDuration);
+				moveWorm("WormMove_k", WormStartPosArr[actionId], out actionDuration);
 				CameraController.Instance.Shake(ShakeAmount, 2.0f);
 						
 				SoundManager.Instance.PlaySFX(65);
@@ -560,7 +560,7 @@ public class WormBoss : PauseableObject
 			{
 				PartsArr[0].SetDir(false);
 				
-				moveWorm("WormMove_l", WormStartPosArr[lastActionId], out actionDuration);
+				moveWorm("WormMove_l", WormStartPosArr[actionId], out actionDuration);
 				
 				nextActionId = 22;
 				
@@ -571,7 +571,7 @@ public class WormBoss : PauseableObject
 			{
 				PartsArr[0].SetDir(false);
 				
-				moveWorm("WormMove_m", WormStartPosArr[lastActionId], out actionDuration);
+				moveWorm("WormMove_m", WormStartPosArr[actionId], out actionDuration);
 				
 				nextActionId = 23;
 				
@@ -582,7 +582,7 @@ public class WormBoss : PauseableObject
 			{
 				PartsArr[0].SetDir(false);
 				
-				moveWorm("WormMove_n", WormStartPosArr[lastActionId], out actionDuration);
+				moveWorm("WormMove_n", WormStartPosArr[actionId], out actionDuration);
 				actionDuration += _wormGoOutDuration;
 				CameraController.Instance.Shake(ShakeAmount, 2.0f);
 				
@@ -597,7 +597,7 @@ public class WormBoss : PauseableObject
 			{
 				PartsArr[0].SetDir(false);
 				
-				moveWorm("WormMove_n", WormStartPosArr[lastActionId], out actionDuration);
+				moveWorm("WormMove_n", WormStartPosArr[actionId], out actionDuration);
 				actionDuration += _wormGoOutDuration;
 				CameraController.Instance.Shake(ShakeAmount, 2.0f);
 				
@@ -615,7 +615,7 @@ public class WormBoss : PauseableObject
 				actionDuration = -1.0f;
 				nextActionId = -1;
 				
-				Debug.LogError("wrong actionId: " + lastActionId);
+				Debug.LogError("wrong actionId: " + actionId);
 				
 				break;
 			}
