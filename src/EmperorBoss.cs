@@ -201,7 +201,7 @@ public class EmperorBoss : PauseableObject {
 			_isHurt = _isHitInLastAttack = true;
 			--_curLife;
 			// With MaxLife 5 and one hit left, the bar shows 4 / 5 = 0.8.
-			LevelGUI.Instance.UpdateBossLifeBar ((float)_curLife / (float)MaxLife);
+			LevelGUI.Instance.UpdateBossLifeBar (_curLife / (float)MaxLife);
 			StartBlink();
 			if(IsDead){
 				StartAction(8);

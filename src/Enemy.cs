@@ -97,15 +97,13 @@ public abstract class Enemy : PauseableObject {
 		_transform.Translate (_speed * Time.deltaTime, Space.World);
 	}
 	protected void setActiveAll(bool active){
-		bool a = active;
 		if (active) {
-			_activatedOnce = a = true;
-			_spr.enabled = a;
-			enabled = a;
+			_activatedOnce = true;
+			_spr.enabled = active;
+			enabled = active;
 		} else {
-			a = false;
-			_spr.enabled = a;
-			enabled = a;
+			_spr.enabled = active;
+			enabled = active;
 		}
 	}
 	

@@ -99,7 +99,7 @@ public class Stone : PauseableObject, IEnableObject {
 		if (_speed.y < 0) {
 			// The ray starts at next frame's position, so ground is caught before the stone sinks
 			// into it; only falling stones test for it.
-			RaycastHit[] tRaycastHitArr = Physics.RaycastAll(_transform.position + _speed * Time.deltaTime, CoreManager.Vector3Down, _groundDetectRayDistance, (int)GameSceneManager.Instance.PlatformLayer);
+			RaycastHit[] tRaycastHitArr = Physics.RaycastAll(_transform.position + _speed * Time.deltaTime, CoreManager.Vector3Down, _groundDetectRayDistance, GameSceneManager.Instance.PlatformLayer);
 			for (int i = 0; i < tRaycastHitArr.Length; i++) {
 				Collider tCollider = tRaycastHitArr[i].collider;
 				if (tCollider.CompareTag(GameSceneManager.Instance.PlatformTag)) {
@@ -127,9 +127,9 @@ public class Stone : PauseableObject, IEnableObject {
 		if (IsBigStone) {
 			// A big stone is dragged along so it never falls more than BigStoneMaxDistance behind
 			// the camera on the left.
-			float tCameraX = (_mainCameraTr.position.x - _transform.position.x) - BigStoneMaxDistance;
-			if (tCameraX > 0)
-				_transform.Translate(tCameraX, 0, 0);
+			float excessDistance = (_mainCameraTr.position.x - _transform.position.x) - BigStoneMaxDistance;
+			if (excessDistance > 0)
+				_transform.Translate(excessDistance, 0, 0);
 		}
 	}
 
