@@ -365,7 +365,7 @@ public class UI_Manager : MonoBehaviour
 				}
 				break;
 				
-            // Resume game
+            // Pause, game over and win menu buttons
 			case 6:
 				if (mouseOrTouchEvent.type == MouseOrTouchType.down)
 				{
@@ -410,7 +410,7 @@ public class UI_Manager : MonoBehaviour
 						case 7:
 							break;
 							
-						// Skip intro (pause menu)
+						// Skip the score count (Win menu)
 						case 8:
 							LevelGUI.Instance.FinishWinMenu();
 							break;
